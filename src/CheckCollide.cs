@@ -82,6 +82,7 @@ public class CheckCollide : MonoBehaviour
 
 	void OnTriggerEnter (Collider other)
 	{
+		StartCoroutine (MsgForHurdles (other.name));
 		if (other.name == "Crate_01") {
 			setActiveTrue (ClimbOnObstacleButton);
 		}
@@ -135,7 +136,7 @@ public class CheckCollide : MonoBehaviour
 				isSneak = false;
 				setActiveTrue (ladder);
 			}
-		} else if (other.name == "pipeCollide") {
+		} else if (other.name == "pipeCollider") {
 			// The guard keeps the shorter pelvis capsule and slower animation from being set again
 			// on repeat entries.
 			if (!isBalance) {
@@ -327,6 +328,7 @@ public class CheckCollide : MonoBehaviour
 	public void setRopePosition ()
 	{
 		if (ropeGo != null) {
+			transform.position = new Vector3 (ropeGo.transform.position.x, transform.position.y, ropeGo.transform.position.z);
 		}
 	}
 }
