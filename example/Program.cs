@@ -28,7 +28,7 @@ public class Scene
 		player.AddComponent<Controller3DExample> ();
 		check.anim = check.playerAnim = player.AddComponent<Animator> ();
 		string[] buttons = { "JumpButton", "ClimbOnObstacleButton", "HandJumpButton", "SneakButton", "rope", "ladder", "crawlButton" };
-		check.gos = buttons.Select (n => new GameObject (n)).ToArray ();
+		check.gos = buttons.Select (Hidden).ToArray ();
 		foreach (GameObject b in check.gos)
 			typeof (CheckCollide).GetField (b.name).SetValue (check, b);
 		check.pelvis = new GameObject ("pelvis");
