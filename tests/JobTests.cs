@@ -130,7 +130,7 @@ public class JobTests
 		Assert.StartsWith ("layout: layout0; ColliderWall shown;", new Scene (4).Report ());
 		Assert.StartsWith ("layout: none;", new Scene (5).Report ());
 		Assert.StartsWith ("layout: layout1; ColliderWall hidden;", new Scene (6).Report ());
-		Assert.StartsWith ("layout: layout2; ColliderWall shown;", new Scene (7).Report ());
+		Assert.StartsWith ("layout: layout3; ColliderWall shown;", new Scene (8).Report ());
 	}
 
 	[Fact]
