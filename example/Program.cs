@@ -61,12 +61,13 @@ public class Scene
 		return go;
 	}
 
-	/// <summary>The trigger object of that name, made on first use.</summary>
+	/// <summary>The trigger object of that name, made on first use, each further along the course.</summary>
 	public GameObject Trigger (string name)
 	{
 		if (!triggers.ContainsKey (name)) {
 			triggers[name] = new GameObject (name);
 			triggers[name].AddComponent<Collider> ();
+			triggers[name].transform.position = new Vector3 (0, 10, 10 * triggers.Count);
 		}
 		return triggers[name];
 	}
