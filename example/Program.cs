@@ -64,12 +64,12 @@ public class Scene
 	/// <summary>The trigger object of that name, made on first use, each further along the course.</summary>
 	public GameObject Trigger (string name)
 	{
-		if (!triggers.ContainsKey (name)) {
-			triggers[name] = new GameObject (name);
-			triggers[name].AddComponent<Collider> ();
-			triggers[name].transform.position = new Vector3 (0, 10, 10 * triggers.Count);
+		if (!triggers.TryGetValue (name, out GameObject trigger)) {
+			trigger = triggers[name] = new GameObject (name);
+			trigger.AddComponent<Collider> ();
+			trigger.transform.position = new Vector3 (0, 10, 10 * triggers.Count);
 		}
-		return triggers[name];
+		return trigger;
 	}
 
 	public string Report ()
