@@ -27,9 +27,9 @@ public class lvlmanager : MonoBehaviour {
 		}
 
 		// The integer Range excludes its max, so 0, 1 or 2 each come up a third of the time.
-		int temp = Random.Range(0,3);
+		int weather = Random.Range(0,3);
 
-		if(temp==1)
+		if(weather==1)
 		{
 			RenderSettings.skybox = evening;
 			foreach(GameObject a in rain)
@@ -37,7 +37,7 @@ public class lvlmanager : MonoBehaviour {
 				a.SetActive(false);
 			}
 		}
-		else if(temp==2)
+		else if(weather==2)
 		{
 			RenderSettings.skybox = raining;
 			foreach(GameObject a in rain)
@@ -45,7 +45,7 @@ public class lvlmanager : MonoBehaviour {
 				a.SetActive(true);
 			}
 		}
-		else if(temp==0)
+		else if(weather==0)
 		{
 			RenderSettings.skybox = day;
 			GetComponent<AudioSource>().Stop();
