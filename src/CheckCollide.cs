@@ -300,17 +300,17 @@ public class CheckCollide : MonoBehaviour
 	/// all. go ends as the last entry of gos that is not the target, so gos needs at least one such
 	/// entry for the slide below.
 	/// </summary>
-	void setActiveTrue (GameObject name)
+	void setActiveTrue (GameObject target)
 	{
 		
 		GameObject go = null;
 		foreach (GameObject i in gos) {
-			if (i != name) {
+			if (i != target) {
 				go = i;
 			}
 		}
 		foreach (GameObject i in gos) {
-			if (i == name) {
+			if (i == target) {
 				i.SetActive (true);
 				// The shown button starts 100 units below go's spot and slides up to it over 0.5
 				// s, linearly.
