@@ -109,9 +109,7 @@ public class CheckCollide : MonoBehaviour
 			ropeGo = other.gameObject;
 			setActiveTrue (rope);
 			isSneak = false;
-			GameObject[] gos;
-			gos = GameObject.FindGameObjectsWithTag ("ladderUp1");
-			foreach (GameObject i in gos) {
+			foreach (GameObject i in GameObject.FindGameObjectsWithTag ("ladderUp1")) {
 				i.SetActive (true);
 			}
 		}
@@ -261,9 +259,7 @@ public class CheckCollide : MonoBehaviour
 
 		} 
 		else if (other.name == "climbActivator") {
-			GameObject[] gos;
-			gos = GameObject.FindGameObjectsWithTag ("ladderUp1");
-			foreach (GameObject i in gos) {
+			foreach (GameObject i in GameObject.FindGameObjectsWithTag ("ladderUp1")) {
 				i.SetActive (true);
 			}
 		} else if (other.name == "crawlCollider") {
