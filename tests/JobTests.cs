@@ -15,7 +15,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J1_FirstButtonSlidesUp ()
+	public void FirstButtonSlidesUp ()
 	{
 		Scene scene = new Scene (2);
 		Assert.Equal ("JumpButton", Play (scene));
@@ -28,7 +28,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J2_ActionButtons ()
+	public void ActionButtons ()
 	{
 		Scene scene = new Scene (2);
 		Assert.Equal ("ClimbOnObstacleButton", Play (scene, "enter:Crate_01"));
@@ -38,7 +38,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J2_StayRules ()
+	public void StayRules ()
 	{
 		Scene scene = new Scene (2);
 		Assert.Equal ("ClimbOnObstacleButton", Play (scene, "stay:Crate_01"));
@@ -48,7 +48,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J3_LadderNeedsBothHands ()
+	public void LadderNeedsBothHands ()
 	{
 		Scene scene = new Scene (2);
 		Assert.Equal ("JumpButton", Play (scene, "enter:left"));
@@ -57,7 +57,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J3_LeavingDownKeepsLadderWhileClimbingUp ()
+	public void LeavingDownKeepsLadderWhileClimbingUp ()
 	{
 		Scene scene = new Scene (2);
 		Assert.Equal ("ladder", Play (scene, "enter:down"));
@@ -68,7 +68,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J4_HurdleHintShowsOnLevel4For3Seconds ()
+	public void HurdleHintShowsOnLevel4For3Seconds ()
 	{
 		Scene scene = new Scene (4);
 		GameObject msg = scene.check.TutorialMsg;
@@ -83,7 +83,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J5_Mud ()
+	public void Mud ()
 	{
 		Scene scene = new Scene (2);
 		Assert.Equal ("", Play (scene, "enter:boxCollider"));
@@ -93,7 +93,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J6_BalancingEndsOnLeavingThePipe ()
+	public void BalancingEndsOnLeavingThePipe ()
 	{
 		Scene scene = new Scene (2);
 		CapsuleCollider cap = scene.check.pelvis.GetComponent<CapsuleCollider> ();
@@ -104,7 +104,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J7_JumpTutorialHidesJumpButton ()
+	public void JumpTutorialHidesJumpButton ()
 	{
 		Assert.Equal ("JumpButton", Play (new Scene (2), "step:6", "wait:0.1"));
 		Assert.Equal ("", Play (new Scene (2), "step:7", "wait:0.1"));
@@ -112,7 +112,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J8_RopePosition ()
+	public void RopePosition ()
 	{
 		Scene scene = new Scene (2);
 		scene.player.transform.position = new Vector3 (1, 2, 0);
@@ -125,7 +125,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J9_LevelLayout ()
+	public void LevelLayout ()
 	{
 		Assert.StartsWith ("layout: layout0; ColliderWall shown;", new Scene (4).Report ());
 		Assert.StartsWith ("layout: none;", new Scene (5).Report ());
@@ -134,7 +134,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10_AllThreeWeathersComeUp ()
+	public void AllThreeWeathersComeUp ()
 	{
 		HashSet<string> seen = new HashSet<string> ();
 		for (int i = 0; i < 200 && seen.Count < 3; i++)
@@ -147,7 +147,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_MenuSoldierTranslates ()
+	public void MenuSoldierTranslates ()
 	{
 		Assert.Equal (5f, new Scene (1).soldierAnim.GetFloat ("Translate"));
 	}
